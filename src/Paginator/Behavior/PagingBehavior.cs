@@ -1,6 +1,6 @@
 using System.Windows;
 using Melradex.Shared.SchematicsControls.Paginator.Engine;
-using Melradex.Shared.SchematicsControls.Paginator.Helpers;
+using Melradex.UI.Common.WPF.CustomControls;
 using Melradex.Shared.SchematicsControls.Paginator.Interfaces;
 using Melradex.UI.Common.WPF.CustomControls.SearchGrid;
 using Telerik.Windows.Controls;
@@ -60,11 +60,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Behavior
             }
         }
 
-        /// <summary>
-        /// The property is registered as bool, so the value passed here must be a bool at run time
-        /// or SetValue throws.
-        /// </summary>
-        public static void SetPagingBehvaior(DependencyObject element, SmartPaginatorBase value)
+        public static void SetPagingBehvaior(DependencyObject element, bool value)
         {
             element.SetValue(PagingBehvaiorProperty, value);
         }

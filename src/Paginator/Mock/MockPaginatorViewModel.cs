@@ -45,7 +45,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Mock
         {
             // The paginator is prepared before any page is read. Page 0 is then read on a worker
             // thread so the UI thread stays free, and the page count is set afterwards.
-            bool countValid = await _smartPaginator.Prepare(false, true);
+            await _smartPaginator.Prepare(false, true);
             SchematicsSearchModeDefaultValue = SearchModeEnum.And;
 
             // PaginatorVisibility exists only on SmartPaginatorBase, so it is set only when the

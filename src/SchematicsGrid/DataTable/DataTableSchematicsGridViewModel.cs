@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Melradex.Services.Contracts.GridInterfaces.Melradex;
 using Melradex.Shared.SchematicsControls.SchematicsGrid.ViewModel;
 using Telerik.Windows.Data;
 

@@ -15,7 +15,6 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
    using Melradex.UI.Common.WPF.CustomControls.SearchGrid;
    using Melradex.UI.Common.WPF.CustomControls.SearchGrid.Columns;
    using Melradex.UI.Common.WPF.CustomControls.SearchGrid.Events;
-   using Melradex.UI.Common.WPF.CustomControls.Utils;
    using Telerik.Windows.Controls;
    using Melradex.Core.Locale.Localization;
 

@@ -49,6 +49,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.ViewModel
         #region Fields
 
         private SearchModeEnum _searchMode;
+        private Guid _queryId;
 
         protected string _searchString = string.Empty;
         readonly GenericSearcher _searcher = new GenericSearcher();
@@ -166,6 +167,20 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.ViewModel
             {
                 _searchMode = value;
                 this.RaisePropertyChanged("SearchMode");
+            }
+        }
+
+        /// <summary>
+        /// Identifies the query whose rows are shown; a new value tells the grid behaviours that a
+        /// new query started.
+        /// </summary>
+        public Guid QueryId
+        {
+            get { return _queryId; }
+            set
+            {
+                _queryId = value;
+                this.RaisePropertyChanged("QueryId");
             }
         }
 
