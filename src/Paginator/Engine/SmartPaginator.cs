@@ -104,6 +104,8 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
             // Set even when no page was stored, so the waiting GetPage re-checks the cache.
             _signalFetchDoneEvent.Set();
             Thread.Sleep(100);
+
+            GetAndRemoveOtherPages(fetchPage, ref IsFirstTime);
         }
 
         private void ClearFetchThread()
@@ -211,7 +213,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
         {
             var pagedDataSet =_createPagedDataSet(enumerator.Schema.Columns.ToList());
             int fetchrate = PageSize/20;
-            for (int i = 0; i <= PageSize; i++)
+            for (int i = 0; i < PageSize; i++)
             {
                 if(_isClearing)
                     break;
