@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Concurrent;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Melradex.Shared.SchematicsControls.Paginator.Engine;
 using Melradex.Shared.SchematicsControls.Paginator.Interfaces;
@@ -34,16 +32,6 @@ namespace Melradex.Shared.SchematicsControls.Tests
         private static int[] Values(MockScopesTable page)
         {
             return page.Select(row => int.Parse(row.Value)).ToArray();
-        }
-
-        private static void WaitUntil(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(20))
-            {
-                Thread.Sleep(20);
-            }
-            Assert.True(condition());
         }
 
         [Fact]
@@ -95,7 +83,7 @@ namespace Melradex.Shared.SchematicsControls.Tests
 
                 paginator.GetPage(3);
 
-                WaitUntil(() => paginator.PaginatorCache.Select(page => Values(page)[0] / 50).OrderBy(n => n)
+                Wait.Until(() => paginator.PaginatorCache.Select(page => Values(page)[0] / 50).OrderBy(n => n)
                     .SequenceEqual(new[] { 1, 2, 3, 4, 5 }) && _disposed.Contains(first));
             }
         }

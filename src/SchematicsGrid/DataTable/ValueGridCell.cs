@@ -37,7 +37,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.DataTable
 
         public object Value
         {
-            get { return _dataRowGridRow[_uniqueName]; }
+            get { return _dataRowGridRow?.Row[_uniqueName]; }
         }
     }
 }
