@@ -162,7 +162,7 @@ namespace Telerik.Windows.Controls.DragDrop
 {
     public static class RadDragAndDropManager
     {
-        public static readonly DependencyProperty AllowDropProperty =
+        private static readonly DependencyProperty AllowDropProperty =
             DependencyProperty.RegisterAttached("AllowDrop", typeof(bool), typeof(RadDragAndDropManager), new PropertyMetadata(false));
 
         public static void SetAllowDrop(DependencyObject element, bool value)

@@ -56,16 +56,7 @@ namespace Telerik.Windows.Data
     {
         public FilterDescriptor(string member, FilterOperator filterOperator, object value)
         {
-            Member = member;
-            Operator = filterOperator;
-            Value = value;
         }
-
-        public string Member { get; }
-
-        public FilterOperator Operator { get; }
-
-        public object Value { get; }
     }
 
     public static class DataTableExtensions
