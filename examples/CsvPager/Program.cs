@@ -106,7 +106,9 @@ namespace CsvPager
             };
 
             viewModel.SearchText = text;
-            done.Wait(TimeSpan.FromSeconds(30));
+            // An empty text is no change: no search starts, and FilteredTable already holds the page.
+            if (text.Length > 0)
+                done.Wait(TimeSpan.FromSeconds(30));
 
             Console.WriteLine("Search \"" + text + "\":");
             if (viewModel.FilterAllRows)
