@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Melradex.Shared.SchematicsControls.Paginator.Engine;
 using Melradex.Shared.SchematicsControls.Paginator.Interfaces;
@@ -56,6 +57,10 @@ namespace Melradex.Shared.SchematicsControls.Tests
             using (var paginator = MakePaginator(50, 0))
             {
                 Assert.Null(paginator.GetPage(-1));
+                // Before the rows are counted, a page past the end is found missing, not waited for.
+                var pastTheEnd = Task.Run(() => paginator.GetPage(250));
+                Assert.True(pastTheEnd.Wait(TimeSpan.FromSeconds(20)));
+                Assert.Null(pastTheEnd.Result);
 
                 await paginator.SetPageCount();
                 Assert.Null(paginator.GetPage(200));
@@ -89,6 +94,21 @@ namespace Melradex.Shared.SchematicsControls.Tests
         }
 
         [Fact]
+        public void ThreadsWaitingAtOnceAllGetTheirPages()
+        {
+            using (var paginator = MakePaginator(50, 0))
+            {
+                var pages = new MockScopesTable[4];
+                var threads = Enumerable.Range(0, pages.Length)
+                    .Select(i => new Thread(() => pages[i] = paginator.GetPage(i)) { IsBackground = true }).ToList();
+                threads.ForEach(thread => thread.Start());
+
+                Assert.True(threads.All(thread => thread.Join(TimeSpan.FromSeconds(20))));
+                Assert.Equal(Enumerable.Range(0, 200), pages.SelectMany(Values));
+            }
+        }
+
+        [Fact]
         public void APeekedPageHoldsPageSizeRows()
         {
             using (var paginator = MakePaginator(50, 0))
@@ -100,6 +120,21 @@ namespace Melradex.Shared.SchematicsControls.Tests
 
                 Assert.Equal(Enumerable.Range(350, 50), Values(peeked));
             }
+        }
+
+        [Fact]
+        public void DisposingWhileAPageFillsStopsTheFillAndDisposesThePage()
+        {
+            var paginator = MakePaginator(50, 0);
+            var peeked = paginator.GetPage(1, true);
+
+            Assert.True(Task.Run(() => paginator.Dispose()).Wait(TimeSpan.FromSeconds(20)));
+            // Nothing is filled or stored once Dispose has returned.
+            var rows = peeked.Rows.Count;
+            Thread.Sleep(500);
+            Assert.Equal(rows, peeked.Rows.Count);
+            Assert.Empty(paginator.PaginatorCache);
+            Assert.Contains(peeked, _disposed);
         }
 
         [Fact]

@@ -14,5 +14,10 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
         public int FetchPage { get; }
 
         public FetchState FetchState { get; }
+
+        /// <summary>
+        /// Set by the worker once it has handled the request, whether or not a page was stored.
+        /// </summary>
+        public bool IsDone { get; set; }
     }
 }

@@ -9,8 +9,8 @@ using System.Linq;
 namespace Melradex.Shared.SchematicsControls.Paginator.Engine
 {
     /// <summary>
-    /// Pages are built on one background task. GetPage queues a request, then blocks on
-    /// _signalFetchDoneEvent until that page number shows up in _storedPages.
+    /// Pages are built on one background task. GetPage queues a request, then waits on
+    /// _fetchDoneSignal until that page number shows up in _storedPages or the request is done.
     /// </summary>
     public class SmartPaginator<TPage> : SmartPaginatorBase, ISmartPaginator<TPage>
     {
@@ -23,10 +23,10 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
 
         private readonly BlockingCollection<FetchData> _fetchCollection = new BlockingCollection<FetchData>();
         /// <summary>
-        /// Auto-reset, so each Set wakes a single waiter. Waiters re-check their own condition in a
-        /// loop because the worker sets it after every fetch and clear.
+        /// Pulsed after every fetch and clear, waking every waiter. Waiters re-check their own
+        /// condition in a loop under this lock.
         /// </summary>
-        private readonly AutoResetEvent _signalFetchDoneEvent = new AutoResetEvent(false);
+        private readonly object _fetchDoneSignal = new object();
 
         private readonly Func<IList<MetaColumn>, TPage> _createPagedDataSet;
         private readonly Func<TPage, object, bool> _addRecordToPageFunc;
@@ -55,15 +55,21 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
 
         private bool _disposed = false;
         /// <summary>
-        /// The flag is set first so the worker loop ends after its next item. Pages are then
-        /// disposed on this thread, and ClearPages queues a Clear item that wakes the blocked
-        /// worker.
+        /// ClearPages first has the worker cut its fetch short and dispose the pages. The flag is
+        /// then set and a Clear item wakes the blocked worker, so its loop ends; once it has ended,
+        /// a page it stored last is disposed on this thread.
         /// </summary>
         internal void Dispose(bool isDisposing)
         {
-            _disposed = true;
-            ClearFetchThread();
+            if (_disposed)
+                return;
+
             ClearPages();
+            _disposed = true;
+            _fetchCollection.TryAdd(new FetchData(0, FetchState.Clear));
+            _fetchTask.Wait();
+            ClearFetchThread();
+            _fetchCollection.Dispose();
         }
 
         private void Fetch(bool IsFirstTime)
@@ -74,7 +80,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
                 // A timeout of -1 makes TryTake wait until an item arrives.
                 if (!_fetchCollection.TryTake(out fetchPage, -1) && !_disposed)
                 {
-                    _signalFetchDoneEvent.Set();
+                    SignalFetchDone();
                 }
                 else
                 {
@@ -100,12 +106,19 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
         private void FetchDataThread(FetchData fetchPage, ref bool IsFirstTime)
         {
             GetDataFromServer(fetchPage.FetchPage, fetchPage.FetchState == FetchState.PeekAndFetch);
+            fetchPage.IsDone = true;
 
-            // Set even when no page was stored, so the waiting GetPage re-checks the cache.
-            _signalFetchDoneEvent.Set();
+            // Pulsed even when no page was stored, so the waiting GetPage stops waiting.
+            SignalFetchDone();
             Thread.Sleep(100);
 
             GetAndRemoveOtherPages(fetchPage, ref IsFirstTime);
+        }
+
+        private void SignalFetchDone()
+        {
+            lock (_fetchDoneSignal)
+                Monitor.PulseAll(_fetchDoneSignal);
         }
 
         private void ClearFetchThread()
@@ -117,7 +130,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
 
             _storedPages.Clear();
 
-            _signalFetchDoneEvent.Set();
+            SignalFetchDone();
         }
         
         private void GetAndRemoveOtherPages(FetchData fetchPage, ref bool IsFirstTime)
@@ -147,7 +160,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
             if (fetchPage >= 0)
                 GetDataFromServer(fetchPage, false);
 
-            _signalFetchDoneEvent.Set();
+            SignalFetchDone();
         }
 
 
@@ -225,7 +238,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
                 if (i == fetchrate)
                 {
                     _storedPages.TryAdd(pageNum, pagedDataSet);
-                    _signalFetchDoneEvent.Set();
+                    SignalFetchDone();
                     Thread.Sleep(100);
                 }
             }
@@ -371,8 +384,9 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
         }
 
         /// <summary>
-        /// Blocks the calling thread until the worker stores the page. Negative numbers return
-        /// default. The upper bound is checked only once the row count is known.
+        /// Blocks the calling thread until the worker stores the page, or has handled the request
+        /// without storing it (past the end, or cut short by a clear): that returns default, as do
+        /// negative numbers. The upper bound is checked only once the row count is known.
         /// </summary>
         public TPage GetPage(int pageNum, bool peek)
         {
@@ -382,9 +396,11 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
 
                 if (IsSetPages && pageNum >= PageCount) return default(TPage);
 
-                _fetchCollection.TryAdd(new FetchData(pageNum, peek ? FetchState.PeekAndFetch : FetchState.Fetch));
-                while (!_storedPages.ContainsKey(pageNum))
-                    _signalFetchDoneEvent.WaitOne();
+                var fetchData = new FetchData(pageNum, peek ? FetchState.PeekAndFetch : FetchState.Fetch);
+                _fetchCollection.TryAdd(fetchData);
+                lock (_fetchDoneSignal)
+                    while (!_storedPages.ContainsKey(pageNum) && !fetchData.IsDone && !_disposed)
+                        Monitor.Wait(_fetchDoneSignal);
 
                 var dataSet = _storedPages[pageNum];
                 CurrentPage = pageNum;
@@ -449,11 +465,12 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
 
             _fetchCollection.TryAdd(new FetchData(0, FetchState.Clear));
 
-            // Loops because fetches also set the event.
-            while (_storedPages.Count != 0)
-            {
-                _signalFetchDoneEvent.WaitOne();
-            }
+            // Loops because fetches also pulse the signal.
+            lock (_fetchDoneSignal)
+                while (_storedPages.Count != 0)
+                {
+                    Monitor.Wait(_fetchDoneSignal);
+                }
 
             _isClearing = false;
         }
