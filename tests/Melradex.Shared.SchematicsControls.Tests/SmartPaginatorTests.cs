@@ -59,8 +59,8 @@ namespace Melradex.Shared.SchematicsControls.Tests
                 Assert.Null(paginator.GetPage(-1));
                 // Before the rows are counted, a page past the end is found missing, not waited for.
                 var pastTheEnd = Task.Run(() => paginator.GetPage(250));
-                Assert.True(pastTheEnd.Wait(TimeSpan.FromSeconds(20)));
-                Assert.Null(pastTheEnd.Result);
+                Assert.Same(pastTheEnd, await Task.WhenAny(pastTheEnd, Task.Delay(TimeSpan.FromSeconds(20))));
+                Assert.Null(await pastTheEnd);
 
                 await paginator.SetPageCount();
                 Assert.Null(paginator.GetPage(200));
@@ -123,12 +123,13 @@ namespace Melradex.Shared.SchematicsControls.Tests
         }
 
         [Fact]
-        public void DisposingWhileAPageFillsStopsTheFillAndDisposesThePage()
+        public async Task DisposingWhileAPageFillsStopsTheFillAndDisposesThePage()
         {
             var paginator = MakePaginator(50, 0);
             var peeked = paginator.GetPage(1, true);
 
-            Assert.True(Task.Run(() => paginator.Dispose()).Wait(TimeSpan.FromSeconds(20)));
+            var disposing = Task.Run(() => paginator.Dispose());
+            Assert.Same(disposing, await Task.WhenAny(disposing, Task.Delay(TimeSpan.FromSeconds(20))));
             // Nothing is filled or stored once Dispose has returned.
             var rows = peeked.Rows.Count;
             Thread.Sleep(500);
