@@ -26,8 +26,8 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Behavior
 
 
         /// <summary>
-        /// Hooks fire for any value change, including setting the property back to false, so the
-        /// handlers are attached whatever the new value is.
+        /// Every change detaches the hooks first, so true attaches them once and false leaves them
+        /// off.
         /// </summary>
         private static void OnPagedGridBehaviorAttached(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -36,8 +36,13 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Behavior
             {
                 // The grid is looked up on Loaded rather than here because the child SearchGrid
                 // does not exist in the visual tree until the element has loaded.
-                frameworkElement.Loaded += GridLoaded;
-                frameworkElement.Unloaded += GridUnloaded;
+                frameworkElement.Loaded -= GridLoaded;
+                frameworkElement.Unloaded -= GridUnloaded;
+                if ((bool)e.NewValue)
+                {
+                    frameworkElement.Loaded += GridLoaded;
+                    frameworkElement.Unloaded += GridUnloaded;
+                }
             }
         }
 
@@ -50,9 +55,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Behavior
             var frameworkElement = sender as FrameworkElement;
             if (frameworkElement != null)
             {
-                // One-shot: after a single unload the handler is gone, so a later reload of the
-                // same element will not unsubscribe again.
-                frameworkElement.Unloaded -= GridUnloaded;
+                // Stays hooked, so every unload after a reload detaches again.
                 var grid = WpfHelper.GetChildOfType<SearchGrid>(frameworkElement);
                 if (grid != null)
                 {
@@ -66,12 +69,12 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Behavior
             var frameworkElement = sender as FrameworkElement;
             if (frameworkElement != null)
             {
-                // One-shot: removed at once so a second Loaded (for example after re-parenting)
-                // does not subscribe the grid twice.
-                frameworkElement.Loaded -= GridLoaded;
+                // Stays hooked, so a reload (for example after switching tabs) subscribes the grid
+                // again; unsubscribing first keeps a second Loaded from subscribing it twice.
                 var grid = WpfHelper.GetChildOfType<SearchGrid>(frameworkElement);
                 if (grid != null)
                 {
+                    grid.DistinctValuesLoading -= GridViewDistinctValuesLoading;
                     grid.DistinctValuesLoading += GridViewDistinctValuesLoading;
                 }
             }

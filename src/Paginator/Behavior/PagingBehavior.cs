@@ -24,9 +24,11 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Behavior
             RadDataPager datacontrol = d as RadDataPager;
             if (datacontrol != null)
             {
-                // Subscribed on every property change and never removed, so setting the property
-                // twice subscribes the handler twice.
-                datacontrol.PageIndexChanging += PageChanged;
+                // Unsubscribed on every change, so true subscribes the handler once and false
+                // detaches it.
+                datacontrol.PageIndexChanging -= PageChanged;
+                if ((bool)e.NewValue)
+                    datacontrol.PageIndexChanging += PageChanged;
             }
         }
 

@@ -61,11 +61,21 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Mock
                 }
             );
 
+            // A failed first read gives a null table, handled as SetPage handles it.
+            if (scopesTable == null)
+            {
+                if (_smartPaginator.LastException != null)
+                {
+                    MessagesManager.NotifyRegistrants(CommonMessages.OpportunityClosed, "Failed to reading from database");
+                }
+                return;
+            }
+
             await _smartPaginator.SetPageCount();
             // With two or more rows the search mode shows. With zero or one row it collapses.
             if (scopesTable.Rows.Count > 1)
             {
-                SchematicSearchModeIsEnabled = false;
+                SchematicSearchModeIsEnabled = true;
                 SchematicsSearchModeVisibility = Visibility.Visible;
             }
             else
