@@ -33,16 +33,21 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
             return (bool)element.GetValue(AutoGeneratingColumnsProperty);
         }
         /// <summary>
-        /// This runs on every change of the property, including a change to false, and adds the
-        /// handlers each time it runs.
+        /// This runs on every change of the property and removes the handlers first, so true adds
+        /// them once and false leaves them off.
         /// </summary>
         private static void OnGeneratingColumnsAttached(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var asSearchGrid = d as SearchGrid;
             if (asSearchGrid != null)
             {
-                asSearchGrid.AutoGeneratingColumns += new EventHandler<GridViewAutoGeneratingColumnEventArgs>(GeneratingColumns);
-                asSearchGrid.Loaded += GridLoaded;
+                asSearchGrid.AutoGeneratingColumns -= new EventHandler<GridViewAutoGeneratingColumnEventArgs>(GeneratingColumns);
+                asSearchGrid.Loaded -= GridLoaded;
+                if ((bool)e.NewValue)
+                {
+                    asSearchGrid.AutoGeneratingColumns += new EventHandler<GridViewAutoGeneratingColumnEventArgs>(GeneratingColumns);
+                    asSearchGrid.Loaded += GridLoaded;
+                }
             }
         }
 

@@ -77,12 +77,14 @@ public class ReApplyGridFiltersBehavior
         }
 
         /// <summary>
-        /// Hooks Loaded on every change of the property; the real wiring waits until the element
-        /// has loaded.
+        /// Unhooks Loaded on every change of the property and hooks it again only for true; the
+        /// real wiring waits until the element has loaded.
         /// </summary>
         private static void OnReApplyFiltersAttached(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ((FrameworkElement)d).Loaded += OnLoad;
+            ((FrameworkElement)d).Loaded -= OnLoad;
+            if ((bool)e.NewValue)
+                ((FrameworkElement)d).Loaded += OnLoad;
         }
 
         /// <summary>
@@ -133,12 +135,14 @@ public class ReApplyGridFiltersBehavior
         }
 
         /// <summary>
-        /// Only the filter list is set to null. The next save creates a new list, and a load skips
-        /// a null list.
+        /// The filter, group and sort lists are set to null. The next save creates new lists, and a
+        /// load skips a null list.
         /// </summary>
         private static void GridUnloaded(object sender, EventArgs e)
         {
             CurrentFiltersDescriptor = null;
+            CurrentGroupsDescriptor = null;
+            CurrentSortsDescriptor = null;
         }
 
         public static void SetReApplyGridFilters(UIElement element, bool value)
@@ -170,8 +174,8 @@ public class ReApplyGridFiltersBehavior
 
         /// <summary>
         /// Save takes a snapshot and then clears the grid so it shows unfiltered, ungrouped and
-        /// unsorted data. Load adds the saved descriptors on top of whatever the grid already
-        /// holds, without clearing first. Any other status does nothing.
+        /// unsorted data. Load clears the grid too, then adds the saved descriptors, so a repeated
+        /// load does not add them twice. Any other status does nothing.
         /// </summary>
         private static void ReapplyGridFilters(RadGridView asGrid, ApplyFiltersStatus status)
         {
@@ -192,6 +196,9 @@ public class ReApplyGridFiltersBehavior
                     }
                 case ApplyFiltersStatus.Load:
                     {
+                        ClearFilters(asGrid);
+                        ClearGroups(asGrid);
+                        ClearSorts(asGrid);
                         LoadGridFilters(asGrid);
                         LoadGridGroups(asGrid);
                         LoadGridSorts(asGrid);

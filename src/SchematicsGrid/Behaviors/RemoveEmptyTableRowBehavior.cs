@@ -65,22 +65,38 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
         /// </param>
         private static void OnRemoveEmptyTableRowAttached(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // This runs on every change of the value, including a change to false, and each call
-            // adds another Loaded/Unloaded pair. Elements of any other type are ignored.
+            // Every change first removes the Loaded/Unloaded pair, so true adds it once and false
+            // leaves it off. Elements of any other type are ignored.
+            var enabled = (bool)e.NewValue;
             if (d is SearchGrid)
             {
-                (d as SearchGrid).Loaded += SearchGridLoaded;
-                (d as SearchGrid).Unloaded += SearchGridUnloaded;
+                (d as SearchGrid).Loaded -= SearchGridLoaded;
+                (d as SearchGrid).Unloaded -= SearchGridUnloaded;
+                if (enabled)
+                {
+                    (d as SearchGrid).Loaded += SearchGridLoaded;
+                    (d as SearchGrid).Unloaded += SearchGridUnloaded;
+                }
             }
             else if (d is FindItemGrid)
             {
-                (d as FindItemGrid).Loaded += FindItemLoaded;
-                (d as FindItemGrid).Unloaded += FindItemUnloaded;
+                (d as FindItemGrid).Loaded -= FindItemLoaded;
+                (d as FindItemGrid).Unloaded -= FindItemUnloaded;
+                if (enabled)
+                {
+                    (d as FindItemGrid).Loaded += FindItemLoaded;
+                    (d as FindItemGrid).Unloaded += FindItemUnloaded;
+                }
             }
             else if (d is Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView)
             {
-                (d as Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView).Loaded += SchematicsGridLoaded;
-                (d as Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView).Unloaded += SchematicsGridUnloaded;
+                (d as Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView).Loaded -= SchematicsGridLoaded;
+                (d as Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView).Unloaded -= SchematicsGridUnloaded;
+                if (enabled)
+                {
+                    (d as Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView).Loaded += SchematicsGridLoaded;
+                    (d as Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView).Unloaded += SchematicsGridUnloaded;
+                }
             }
         }
 
@@ -279,8 +295,9 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
         /// </param>
         private static void AddFilterToGrid(RadGridView radGridView)
         {
-            // A grid with no columns gets no filter, and ClearFilters is then skipped too.
-            var firstColumn = radGridView.Columns.OfType<GridViewColumn>().FirstOrDefault();
+            // A missing grid, or one with no columns, gets no filter, and ClearFilters is then
+            // skipped too.
+            var firstColumn = radGridView?.Columns.OfType<GridViewColumn>().FirstOrDefault();
             if (firstColumn != null)
             {
                 // Removing the previous pair first means that turning FilterAllRows on repeatedly

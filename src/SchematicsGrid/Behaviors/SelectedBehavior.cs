@@ -3,6 +3,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Input;
 
@@ -31,6 +32,12 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
         /// </summary>
         private static readonly TokensFactory _tokensFactory = new TokensFactory();
 
+        /// <summary>
+        /// The grids whose handlers are set, each recorded once and held weakly, so a grid that is
+        /// gone is not kept alive.
+        /// </summary>
+        private static readonly ConditionalWeakTable<ISelectableGrid, object> _registeredGrids = new ConditionalWeakTable<ISelectableGrid, object>();
+
         #endregion Statics
 
         #region Properties
@@ -47,8 +54,9 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
                 new UIPropertyMetadata(false, OnSelectedCellsCountAttached));
 
         /// <summary>
-        /// Static and shared by all grids: once one grid has registered, later grids are skipped
-        /// until this is reset to false.
+        /// Static and shared by all grids: set when a grid registers, reset when a grid is attached
+        /// or cleaned up. Whether a grid has its handlers is kept per grid, so this flag skips no
+        /// grid.
         /// </summary>
         public static bool AreEventRegistrationsSet = false;
 
@@ -77,8 +85,8 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
         #region Methods
 
         /// <summary>
-        /// Resets the shared flag first so the newly attached grid always gets its handlers, even
-        /// if another grid registered earlier.
+        /// Registers the attached grid now if it is found, and again on Loaded; a grid that already
+        /// has its handlers is skipped.
         /// </summary>
         private static void OnSelectedCellsCountAttached(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -140,6 +148,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
                     Application.Current.Exit -= GridUnloaded;
                 }
                 AreEventRegistrationsSet = false;
+                _registeredGrids.Remove(asGrid);
             }
         }
 
@@ -162,14 +171,15 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
         }
 
         /// <summary>
-        /// Guarded by the shared flag, so calling this again for the same grid does not add
-        /// duplicate handlers.
+        /// Each grid is registered once, so calling this again for the same grid does not add
+        /// duplicate handlers, and another grid's registration never skips it.
         /// </summary>
         public static void SetGridEventRegistrations(ISelectableGrid asGrid)
         {
             if (asGrid != null)
             {
-                if (!AreEventRegistrationsSet)
+                object registered;
+                if (!_registeredGrids.TryGetValue(asGrid, out registered))
                 {
                     asGrid.SelectedCellsChanged += SelectedCellsChanged;
 
@@ -187,6 +197,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
 
                     SetGridViewModelEventRegistration(asGrid);
 
+                    _registeredGrids.Add(asGrid, asGrid);
                     AreEventRegistrationsSet = true;
                 }
             }

@@ -611,11 +611,16 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
          var viewModelObj = asMelradexGrid.DataContext as ISchematicsGridViewModel;
          if (viewModelObj != null)
          {
-            // A handler is added on every change of DisplaySelectedMode and never removed, so
-            // repeated changes stack several handlers on the same view model. It uses the
-            // DataContext at the time of the change.
-            viewModelObj.Disposing += (sender, args) => { unloadGrid(asMelradexGrid); };
+            // Removed before it is added, so repeated changes leave one handler on the view model.
+            // It uses the DataContext at the time of the change.
+            viewModelObj.Disposing -= asMelradexGrid.ViewModelDisposing;
+            viewModelObj.Disposing += asMelradexGrid.ViewModelDisposing;
          }
+      }
+
+      private void ViewModelDisposing(object sender, EventArgs args)
+      {
+         unloadGrid(this);
       }
 
       /// <summary>
@@ -1248,7 +1253,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
       /// <summary>
       /// Detaches from the view model so it does not keep this view alive through
       /// GridSourceChanging. The grid items CollectionChanged handler added in OnLoad is not
-      /// removed here.
+      /// removed here. Loaded stays hooked, so a view loaded again wires itself again.
       /// </summary>
       private void UnLoaded(object sender, RoutedEventArgs e)
       {
@@ -1261,11 +1266,6 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
                grdView.GridSourceChanging -= this.ClearGridDescriptors;
             }
          }
-
-         // After this the view no longer re-wires itself if it is loaded again, so a view that is
-         // unloaded and reloaded gets no GridSourceChanging or count updates.
-         Loaded -= OnLoad;
-         Unloaded -= UnLoaded;
       }
 
       /// <summary>
@@ -1292,7 +1292,9 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
                if (senderAsDynamicGridView.Grid.Items != null)
                {
                   // Keeps ItemsCount in step with the grid's item collection. Until the collection
-                  // first changes, ItemsCount stays at its default of 0.
+                  // first changes, ItemsCount stays at its default of 0. Removed first, so a view
+                  // loaded again keeps one handler.
+                  senderAsDynamicGridView.Grid.Items.CollectionChanged -= this.SetCount;
                   senderAsDynamicGridView.Grid.Items.CollectionChanged += this.SetCount;
                }
             }

@@ -548,7 +548,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.ViewModel
         /// </summary>
         protected virtual async Task SearchApplied(string searchText)
         {
-            PerformGenericSearch(false, searchText);
+            await PerformGenericSearch(false, searchText);
         }
 
 
