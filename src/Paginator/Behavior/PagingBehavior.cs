@@ -21,14 +21,14 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Behavior
 
         private static void OnPagingBehaviorAttached(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            RadDataPager datacontrol = d as RadDataPager;
-            if (datacontrol != null)
+            RadDataPager dataPager = d as RadDataPager;
+            if (dataPager != null)
             {
                 // Unsubscribed on every change, so true subscribes the handler once and false
                 // detaches it.
-                datacontrol.PageIndexChanging -= PageChanged;
+                dataPager.PageIndexChanging -= PageChanged;
                 if ((bool)e.NewValue)
-                    datacontrol.PageIndexChanging += PageChanged;
+                    dataPager.PageIndexChanging += PageChanged;
             }
         }
 
@@ -38,11 +38,11 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Behavior
         /// </summary>
         private static void PageChanged(object sender, PageIndexChangingEventArgs e)
         {
-            SearchGrid grigView = WpfHelper.FindAncestorOrSelf<SearchGrid>(sender as FrameworkElement);
+            SearchGrid searchGrid = WpfHelper.FindAncestorOrSelf<SearchGrid>(sender as FrameworkElement);
 
-            if (grigView != null)
+            if (searchGrid != null)
             {
-                var viewModel = grigView.DataContext as IPaginatedGridViewModel;
+                var viewModel = searchGrid.DataContext as IPaginatedGridViewModel;
                 if (viewModel != null)
                 {
                     if (e != null)

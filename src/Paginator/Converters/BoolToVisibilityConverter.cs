@@ -15,7 +15,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return  (Visibility)value == Visibility.Visible ? true : false;
+            return (Visibility)value == Visibility.Visible;
         }
     }
 }

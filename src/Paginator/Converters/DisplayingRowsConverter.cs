@@ -59,9 +59,9 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Converters
             StringBuilder builder = new StringBuilder("");
             // CurrentPage is zero-based. Page 1 of size 50 with 50 rows and 120 in total gives "51
             // to 100 of 120".
-            builder.Append(0+(currentPage*pageSize)+1);
+            builder.Append(currentPage * pageSize + 1);
             builder.Append(" to ");
-            builder.Append((0+(currentPage*pageSize))+currentRows);
+            builder.Append(currentPage * pageSize + currentRows);
             builder.Append(" of ");
             builder.Append(rowCount);
 

@@ -46,10 +46,9 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
             _disposePageDataSet = disposePageDataSet;
             _paginatorDataService = paginatorDataService;
             _finalizePageFunc = finalizePageFunc;
-            bool isFirstTime = true;
             // The worker runs until _disposed is set. Requests are handled one at a time, in the
             // order they were queued.
-            _fetchTask = Task.Run(() => Fetch(isFirstTime));
+            _fetchTask = Task.Run(() => Fetch(true));
             PaginatorVisibility = false;
         }
 
@@ -72,7 +71,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
             _fetchCollection.Dispose();
         }
 
-        private void Fetch(bool IsFirstTime)
+        private void Fetch(bool isFirstTime)
         {
             while (!_disposed)
             {
@@ -94,7 +93,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
                         default:
                             if (!_disposed)
                             {
-                                FetchDataThread(fetchPage, ref IsFirstTime);
+                                FetchDataThread(fetchPage, ref isFirstTime);
                             }
                             break;
 
@@ -103,7 +102,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
             }
         }
 
-        private void FetchDataThread(FetchData fetchPage, ref bool IsFirstTime)
+        private void FetchDataThread(FetchData fetchPage, ref bool isFirstTime)
         {
             GetDataFromServer(fetchPage.FetchPage, fetchPage.FetchState == FetchState.PeekAndFetch);
             fetchPage.IsDone = true;
@@ -112,7 +111,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
             SignalFetchDone();
             Thread.Sleep(100);
 
-            GetAndRemoveOtherPages(fetchPage, ref IsFirstTime);
+            GetAndRemoveOtherPages(fetchPage, ref isFirstTime);
         }
 
         private void SignalFetchDone()
@@ -133,12 +132,12 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
             SignalFetchDone();
         }
         
-        private void GetAndRemoveOtherPages(FetchData fetchPage, ref bool IsFirstTime)
+        private void GetAndRemoveOtherPages(FetchData fetchPage, ref bool isFirstTime)
         {
             if (_isClearing)
                 return;
 
-            if (!IsFirstTime)
+            if (!isFirstTime)
             {
                 for (int i = 1; i <= _cacheSize; i++)
                 {
@@ -147,7 +146,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
                 }
             }
             else
-                IsFirstTime = false;
+                isFirstTime = false;
 
             ClearOutOfScopeStorage(fetchPage.FetchPage);
         }
@@ -166,7 +165,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
 
         private void ClearOutOfScopeStorage(int fetchPage)
         {
-            foreach (var storedPage in _storedPages.Where(storedage => fetchPage > (storedage.Key + _cacheSize) || fetchPage < (storedage.Key - _cacheSize)))
+            foreach (var storedPage in _storedPages.Where(stored => fetchPage > (stored.Key + _cacheSize) || fetchPage < (stored.Key - _cacheSize)))
             {
                 TPage removed;
                 if (_storedPages.TryRemove(storedPage.Key, out removed))
@@ -444,10 +443,10 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
                 while (enumerator.MoveNext())
                     rowCount++;
             
-            Prepare(rowCount);
+            SetRowAndPageCount(rowCount);
         }
 
-        private void Prepare(int rowCount)
+        private void SetRowAndPageCount(int rowCount)
         {
             // Ceiling division: 101 rows at PageSize 50 gives 3 pages, and 0 rows gives 0 pages.
             var remain = rowCount % PageSize;

@@ -27,7 +27,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Engine
                 RaisePropertyChanged("RowCount");
                 // Re-raises CurrentPage so bound row-range captions recompute with the new row
                 // count.
-                CurrentPage = CurrentPage;          //refresh messeage
+                CurrentPage = CurrentPage;
             }
         }
 

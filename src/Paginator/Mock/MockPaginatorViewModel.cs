@@ -55,11 +55,7 @@ namespace Melradex.Shared.SchematicsControls.Paginator.Mock
                 sp.PaginatorVisibility = true;
             }
 
-            var scopesTable = await Task<MockScopesTable>.Run(() =>
-                {
-                    return _smartPaginator.GetPage(0);
-                }
-            );
+            var scopesTable = await Task.Run(() => _smartPaginator.GetPage(0));
 
             // A failed first read gives a null table, handled as SetPage handles it.
             if (scopesTable == null)
