@@ -21,10 +21,10 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.DataTable
             _row = row;
             // Each descriptor is wrapped, so the grid passes this wrapper and the wrapper forwards
             // the inner DataRow to the table's own descriptor.
-            _propertyDescriptorCollection = new PropertyDescriptorCollection(MakeDataPropertyDescritors(propertyDescriptorCollection));
+            _propertyDescriptorCollection = new PropertyDescriptorCollection(MakeDataPropertyDescriptors(propertyDescriptorCollection));
         }
 
-        private PropertyDescriptor[] MakeDataPropertyDescritors(PropertyDescriptorCollection propertyDescriptorCollection)
+        private PropertyDescriptor[] MakeDataPropertyDescriptors(PropertyDescriptorCollection propertyDescriptorCollection)
         {
             return propertyDescriptorCollection.OfType<PropertyDescriptor>().Select(MakeDataPropertyDescriptor).ToArray();
         }

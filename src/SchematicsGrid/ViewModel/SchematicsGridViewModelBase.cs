@@ -71,7 +71,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.ViewModel
 
         private ApplyFiltersStatus _gridFilterStatus;
         private bool _filterAllRows = false;
-        private bool _searchRan;
+        private bool _serverSearchRunning;
 
         protected IEnumerable<string> SearchFields;
 
@@ -133,9 +133,9 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.ViewModel
 
             AddTableRegistrations();
 
-            // While a server search is running (_searchRan), the table it delivers is shown as is;
-            // searching it again locally would re-filter rows the server already filtered.
-            if (!_searchRan)
+            // While a server search is running, the table it delivers is shown as is; searching it
+            // again locally would re-filter rows the server already filtered.
+            if (!_serverSearchRunning)
             {
                 // false keeps a new table from starting another server search, which could loop
                 // back into SetTableAsync.
@@ -455,7 +455,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.ViewModel
             // runs again.
             if (Table is INotifyCollectionChanged)
             {
-                ((Table as INotifyCollectionChanged)).CollectionChanged -= TableCollectionChanged;
+                ((INotifyCollectionChanged)Table).CollectionChanged -= TableCollectionChanged;
             }
         }
 
@@ -463,7 +463,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.ViewModel
         {
             if (Table is INotifyCollectionChanged)
             {
-                ((Table as INotifyCollectionChanged)).CollectionChanged += TableCollectionChanged;
+                ((INotifyCollectionChanged)Table).CollectionChanged += TableCollectionChanged;
             }
         }
 
@@ -486,7 +486,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.ViewModel
             // cleared.
             if (String.IsNullOrEmpty(asString))
             {
-                await SeraverDataSearch(performServerSearch, asString);
+                await ServerDataSearch(performServerSearch, asString);
             }
             else
             {
@@ -503,20 +503,20 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.ViewModel
                     break;
 
                 case SearchModeEnum.FreeSearchAllPages:
-                    await SeraverDataSearch(performServerSearch, asString);
+                    await ServerDataSearch(performServerSearch, asString);
                     break;
             }
         }
 
-        private async Task SeraverDataSearch(bool performServerSearch, string asString)
+        private async Task ServerDataSearch(bool performServerSearch, string asString)
         {
             if (performServerSearch)
             {
-                // _searchRan is true only while SearchApplied is awaited; SetTableAsync reads it
-                // to skip a local re-search.
-                _searchRan = true;
+                // True only while SearchApplied is awaited; SetTableAsync reads it to skip a local
+                // re-search.
+                _serverSearchRunning = true;
                 await SearchApplied(asString);
-                _searchRan = false;
+                _serverSearchRunning = false;
             }
             else
             {
