@@ -13,11 +13,11 @@ using Melradex.UI.Common.WPF.CustomControls.FilterControl.MelradexFilterControl;
 
 namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
 {
-  /// <summary>
-  /// Attached behaviour for a SearchGrid: turning AutoGeneratingColumns on hooks each generated
-  /// column to set its header, order, read-only state, filter settings and numeric binding.
-  /// </summary>
-  internal class GeneratingColumnBehavior
+    /// <summary>
+    /// Attached behaviour for a SearchGrid: turning AutoGeneratingColumns on hooks each generated
+    /// column to set its header, order, read-only state, filter settings and numeric binding.
+    /// </summary>
+    internal class GeneratingColumnBehavior
     {
         public static readonly DependencyProperty AutoGeneratingColumnsProperty =
             DependencyProperty.RegisterAttached("AutoGeneratingColumns", typeof(bool), typeof(GeneratingColumnBehavior),
@@ -41,11 +41,11 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
             var asSearchGrid = d as SearchGrid;
             if (asSearchGrid != null)
             {
-                asSearchGrid.AutoGeneratingColumns -= new EventHandler<GridViewAutoGeneratingColumnEventArgs>(GeneratingColumns);
+                asSearchGrid.AutoGeneratingColumns -= GeneratingColumns;
                 asSearchGrid.Loaded -= GridLoaded;
                 if ((bool)e.NewValue)
                 {
-                    asSearchGrid.AutoGeneratingColumns += new EventHandler<GridViewAutoGeneratingColumnEventArgs>(GeneratingColumns);
+                    asSearchGrid.AutoGeneratingColumns += GeneratingColumns;
                     asSearchGrid.Loaded += GridLoaded;
                 }
             }
@@ -56,19 +56,19 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
         /// </summary>
         private static void GridLoaded(object sender, RoutedEventArgs e)
         {
-            var sc = sender as SearchGrid;
-            if (sc != null)
+            var searchGrid = sender as SearchGrid;
+            if (searchGrid != null)
             {
-                sc.Loaded -= GridLoaded;
+                searchGrid.Loaded -= GridLoaded;
                 // The view model may not be set yet when the grid loads; in that case the grid
                 // waits for DataContextChanged instead.
-                if (sc.DataContext is ISchematicsGridViewModel viewModel)
+                if (searchGrid.DataContext is ISchematicsGridViewModel viewModel)
                 {
                     viewModel.Disposing += UnloadGrid;
                 }
                 else
                 {
-                    sc.DataContextChanged += GridDataContextChanged;
+                    searchGrid.DataContextChanged += GridDataContextChanged;
                 }
             }
         }
@@ -79,28 +79,28 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
         /// </summary>
         private static void GridDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            var sc = sender as SearchGrid;
-            if (sc != null)
+            var searchGrid = sender as SearchGrid;
+            if (searchGrid != null)
             {
-                sc.DataContextChanged -= GridDataContextChanged;
-                if (sc.DataContext is ISchematicsGridViewModel viewModel)
+                searchGrid.DataContextChanged -= GridDataContextChanged;
+                if (searchGrid.DataContext is ISchematicsGridViewModel viewModel)
                 {
                     viewModel.Disposing += UnloadGrid;
                 }
                 else
                 {
-                    sc.DataContextChanged += GridDataContextChanged;
+                    searchGrid.DataContextChanged += GridDataContextChanged;
                 }
             }
         }
 
         private static void UnloadGrid(object sender, EventArgs e)
         {
-            var asgrid = sender as SearchGrid;
-            if (asgrid != null)
+            var searchGrid = sender as SearchGrid;
+            if (searchGrid != null)
             {
-                asgrid.AutoGeneratingColumns -= new EventHandler<GridViewAutoGeneratingColumnEventArgs>(GeneratingColumns);
-                asgrid.Unloaded -= UnloadGrid;
+                searchGrid.AutoGeneratingColumns -= GeneratingColumns;
+                searchGrid.Unloaded -= UnloadGrid;
             }
         }
 
@@ -203,9 +203,9 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
             // matched here.
             if (gridColumnDescriptor.PropertyType == typeof(decimal?))
             {
-                if (column.FilteringControl is MelradexFilterControl dateFilterControl)
+                if (column.FilteringControl is MelradexFilterControl filterControl)
                 {
-                    dateFilterControl.RoundDecimalFilterTo = asGrid.RoundDecimalFilterTo;
+                    filterControl.RoundDecimalFilterTo = asGrid.RoundDecimalFilterTo;
                 }
             }
 
@@ -236,12 +236,12 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
         }
     }
 
-  /// <summary>
-  /// Convert passes values through unchanged. ConvertBack turns null or empty text into null, so a
-  /// cleared numeric cell stores null instead of failing conversion. For example, "" becomes null,
-  /// while "5" is passed on for the binding to convert.
-  /// </summary>
-  public class NullNumericConverter : IValueConverter
+    /// <summary>
+    /// Convert passes values through unchanged. ConvertBack turns null or empty text into null, so a
+    /// cleared numeric cell stores null instead of failing conversion. For example, "" becomes null,
+    /// while "5" is passed on for the binding to convert.
+    /// </summary>
+    public class NullNumericConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {

@@ -11,11 +11,11 @@ using Telerik.Windows.Data;
 
 namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
 {
-/// <summary>
-/// Saved filters, groups, sorts and expanded groups are kept in static fields. Every grid using
-/// this behaviour shares them, and the latest Save overwrites the earlier one.
-/// </summary>
-public class ReApplyGridFiltersBehavior
+    /// <summary>
+    /// Saved filters, groups, sorts and expanded groups are kept in static fields. Every grid using
+    /// this behaviour shares them, and the latest Save overwrites the earlier one.
+    /// </summary>
+    public class ReApplyGridFiltersBehavior
     {
         public static readonly DependencyProperty ReApplyGridFiltersProperty = DependencyProperty.RegisterAttached(
                "ReApplyGridFilters",
@@ -93,10 +93,10 @@ public class ReApplyGridFiltersBehavior
         /// </summary>
         private static void OnLoad(object sender, RoutedEventArgs e)
         {
-            var schematics = sender as SearchGrid;
-            if (schematics != null)
+            var searchGrid = sender as SearchGrid;
+            if (searchGrid != null)
             {
-                var gridViewModel = schematics.DataContext as ISchematicsGridViewModel;
+                var gridViewModel = searchGrid.DataContext as ISchematicsGridViewModel;
                 if (gridViewModel != null)
                 {
                     // The lambda captures the grid, so this subscription cannot be removed later.
@@ -105,7 +105,7 @@ public class ReApplyGridFiltersBehavior
                     {
                         if (args.PropertyName == nameof(gridViewModel.GridFilterStatus))
                         {
-                            OnReApplyFiltersChanged(schematics.Grid);
+                            OnReApplyFiltersChanged(searchGrid.Grid);
                         }
                     };
                     gridViewModel.Disposing += GridUnloaded;
@@ -113,17 +113,17 @@ public class ReApplyGridFiltersBehavior
             }
             else
             {
-                var find = sender as FindItemGrid;
-                if (find != null)
+                var findItemGrid = sender as FindItemGrid;
+                if (findItemGrid != null)
                 {
-                    var gridViewModel = find.DataContext as ISchematicsGridViewModel;
+                    var gridViewModel = findItemGrid.DataContext as ISchematicsGridViewModel;
                     if (gridViewModel != null)
                     {
                         gridViewModel.PropertyChanged += (object s, PropertyChangedEventArgs args) =>
                         {
                             if (args.PropertyName == nameof(gridViewModel.GridFilterStatus))
                             {
-                                OnReApplyFiltersChanged(find.Grid);
+                                OnReApplyFiltersChanged(findItemGrid.Grid);
                             }
                         };
                         gridViewModel.Disposing += GridUnloaded;

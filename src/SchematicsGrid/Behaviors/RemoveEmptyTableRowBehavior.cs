@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows;
+using Melradex.Shared.SchematicsControls.SchematicsGrid.View;
 using Melradex.Shared.SchematicsControls.SchematicsGrid.ViewModel;
 using Melradex.UI.Common.WPF.CustomControls.FindItemGrid;
 using Melradex.UI.Common.WPF.CustomControls.SearchGrid;
@@ -68,34 +69,34 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
             // Every change first removes the Loaded/Unloaded pair, so true adds it once and false
             // leaves it off. Elements of any other type are ignored.
             var enabled = (bool)e.NewValue;
-            if (d is SearchGrid)
+            if (d is SearchGrid searchGrid)
             {
-                (d as SearchGrid).Loaded -= SearchGridLoaded;
-                (d as SearchGrid).Unloaded -= SearchGridUnloaded;
+                searchGrid.Loaded -= SearchGridLoaded;
+                searchGrid.Unloaded -= SearchGridUnloaded;
                 if (enabled)
                 {
-                    (d as SearchGrid).Loaded += SearchGridLoaded;
-                    (d as SearchGrid).Unloaded += SearchGridUnloaded;
+                    searchGrid.Loaded += SearchGridLoaded;
+                    searchGrid.Unloaded += SearchGridUnloaded;
                 }
             }
-            else if (d is FindItemGrid)
+            else if (d is FindItemGrid findItemGrid)
             {
-                (d as FindItemGrid).Loaded -= FindItemLoaded;
-                (d as FindItemGrid).Unloaded -= FindItemUnloaded;
+                findItemGrid.Loaded -= FindItemLoaded;
+                findItemGrid.Unloaded -= FindItemUnloaded;
                 if (enabled)
                 {
-                    (d as FindItemGrid).Loaded += FindItemLoaded;
-                    (d as FindItemGrid).Unloaded += FindItemUnloaded;
+                    findItemGrid.Loaded += FindItemLoaded;
+                    findItemGrid.Unloaded += FindItemUnloaded;
                 }
             }
-            else if (d is Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView)
+            else if (d is SchematicsGridView schematicsGridView)
             {
-                (d as Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView).Loaded -= SchematicsGridLoaded;
-                (d as Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView).Unloaded -= SchematicsGridUnloaded;
+                schematicsGridView.Loaded -= SchematicsGridLoaded;
+                schematicsGridView.Unloaded -= SchematicsGridUnloaded;
                 if (enabled)
                 {
-                    (d as Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView).Loaded += SchematicsGridLoaded;
-                    (d as Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView).Unloaded += SchematicsGridUnloaded;
+                    schematicsGridView.Loaded += SchematicsGridLoaded;
+                    schematicsGridView.Unloaded += SchematicsGridUnloaded;
                 }
             }
         }
@@ -104,7 +105,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
         {
             // Only the element's own Loaded/Unloaded handlers are detached here; a PropertyChanged
             // handler already hooked on the view model stays.
-            if (sender is Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView schematicsGridView)
+            if (sender is SchematicsGridView schematicsGridView)
             {
                 schematicsGridView.Loaded -= SchematicsGridLoaded;
                 schematicsGridView.Unloaded -= SchematicsGridUnloaded;
@@ -233,16 +234,16 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
 
         private static void SearchGridLoaded(object d, RoutedEventArgs e)
         {
-            if (d is SearchGrid schematicsGridView)
+            if (d is SearchGrid searchGrid)
             {
-                schematicsGridView.Loaded -= SearchGridLoaded;
-                if (schematicsGridView.DataContext is ISchematicsGridViewModel asViewModel)
+                searchGrid.Loaded -= SearchGridLoaded;
+                if (searchGrid.DataContext is ISchematicsGridViewModel asViewModel)
                 {
                     asViewModel.PropertyChanged += (sender, args) =>
                     {
                         if (args.PropertyName == nameof(ISchematicsGridViewModel.FilterAllRows))
                         {
-                            OnFilterAllRowsChanged(asViewModel, schematicsGridView.Grid);
+                            OnFilterAllRowsChanged(asViewModel, searchGrid.Grid);
                         }
                     };
                 }
@@ -251,7 +252,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
 
         private static void SchematicsGridLoaded(object d, RoutedEventArgs e)
         {
-            if (d is Melradex.Shared.SchematicsControls.SchematicsGrid.View.SchematicsGridView schematicsGridView)
+            if (d is SchematicsGridView schematicsGridView)
             {
                 schematicsGridView.Loaded -= SchematicsGridLoaded;
                 if (schematicsGridView.DataContext is ISchematicsGridViewModel asViewModel)
@@ -275,14 +276,14 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
         /// </param>
         private static void ClearFilters(FrameworkElement radGridView)
         {
-            if (radGridView is RadGridView)
+            if (radGridView is RadGridView grid)
             {
                 // The array is a snapshot taken before removal, so the loop removes from
                 // FilterDescriptors without enumerating the collection it changes. Only
                 // EmptyTableFilterDescriptor entries go; filters of any other type stay.
-                foreach (EmptyTableFilterDescriptor filters in (radGridView as RadGridView).FilterDescriptors.OfType<EmptyTableFilterDescriptor>().ToArray())
+                foreach (EmptyTableFilterDescriptor filter in grid.FilterDescriptors.OfType<EmptyTableFilterDescriptor>().ToArray())
                 {
-                    (radGridView as RadGridView).FilterDescriptors.Remove(filters);
+                    grid.FilterDescriptors.Remove(filter);
                 }
             }
         }

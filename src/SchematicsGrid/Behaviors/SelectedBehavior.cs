@@ -106,13 +106,9 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
             // The element may wrap the grid, so fall back to the first ISelectableGrid found in
             // its visual children.
             var asGrid = fe as ISelectableGrid;
-            if (asGrid == null)
+            if (asGrid == null && fe != null)
             {
-                var wpfHelper = fe as FrameworkElement;
-                if (wpfHelper != null)
-                {
-                    asGrid = WpfHelper.GetChildOfType<ISelectableGrid>(wpfHelper);
-                }
+                asGrid = WpfHelper.GetChildOfType<ISelectableGrid>(fe);
             }
 
             if (asGrid != null)
@@ -134,15 +130,15 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
                 asGrid.MouseEnter -= OnMouseEnter;
                 asGrid.MouseLeave -= OnMouseLeave;
                 asGrid.Filtered -= GridFiltering;
-                asGrid.MouseLeftUp -= asGrid_MouseLeftButtonUp;
+                asGrid.MouseLeftUp -= OnMouseLeftButtonUp;
 
                 asGrid.SelectedCells.Clear();
                 asGrid.SelectedItems.Clear();
 
-                var wpfHelper = sender as FrameworkElement;
-                if (wpfHelper != null)
+                var frameworkElement = sender as FrameworkElement;
+                if (frameworkElement != null)
                 {
-                    wpfHelper.Loaded -= GridLoaded;
+                    frameworkElement.Loaded -= GridLoaded;
                     // Application.Current is used without a null check here; this runs from its
                     // own Exit event, so it is set.
                     Application.Current.Exit -= GridUnloaded;
@@ -157,10 +153,10 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
             var asGrid = sender as ISelectableGrid;
             if (asGrid == null)
             {
-                var wpfHelper = sender as FrameworkElement;
-                if (wpfHelper != null)
+                var frameworkElement = sender as FrameworkElement;
+                if (frameworkElement != null)
                 {
-                    asGrid = WpfHelper.GetChildOfType<ISelectableGrid>(wpfHelper);
+                    asGrid = WpfHelper.GetChildOfType<ISelectableGrid>(frameworkElement);
                 }
             }
 
@@ -193,7 +189,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
 
                     asGrid.Filtered += GridFiltering;
 
-                    asGrid.MouseLeftUp += asGrid_MouseLeftButtonUp;
+                    asGrid.MouseLeftUp += OnMouseLeftButtonUp;
 
                     SetGridViewModelEventRegistration(asGrid);
 
@@ -285,7 +281,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
             }
         }
 
-        private static void asGrid_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private static void OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             var grid = sender as RadGridView;
             if (grid != null && grid.SelectedCells != null && grid.SelectedCells.Count > 0 && e != null)
@@ -368,7 +364,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
                 var asGridView = WpfHelper.FindAncestorOrSelf<ISelectableGrid>(sender as DependencyObject);
                 if (asGridView != null)
                 {
-                    GridViewSelectedCellsChangedEventArgs(asGridView);
+                    UpdateViewModelSelection(asGridView);
                 }
             }
             catch (InvalidOperationException)
@@ -376,19 +372,19 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
             }
         }
 
-        private static void GridViewSelectedCellsChangedEventArgs(ISelectableGrid asGridView)
+        private static void UpdateViewModelSelection(ISelectableGrid asGridView)
         {
             var viewModel = asGridView.DataContext as ISchematicsGridViewModel;
 
             if (viewModel != null)
             {
-                IDisposable dt = null;
+                IDisposable token = null;
                 try
                 {
                     // A null token means a sync for this grid is already running, so this nested
                     // change is ignored; this blocks the grid to view model to grid loop.
-                    dt = _tokensFactory.MakeSelectedCellsNotificationToken(asGridView);
-                    if (dt != null)
+                    token = _tokensFactory.MakeSelectedCellsNotificationToken(asGridView);
+                    if (token != null)
                     {
                         ClearAndReAddCollections(viewModel, asGridView);
                     }
@@ -401,7 +397,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
                 {
                     // Disposing removes the token so the next change for this grid is handled
                     // again.
-                    dt?.Dispose();
+                    token?.Dispose();
                 }
             }
         }
@@ -538,8 +534,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
                 delayedItems.Add(added.Item);
             }
 
-            var addedRow = distinctRows.Add(added.Row);
-            if (addedRow)
+            if (distinctRows.Add(added.Row))
             {
                 lastRow = added.Row;
                 delayedRows.Add(added.Row);
@@ -547,8 +542,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
             else
             {
                 // The row is already in the set, so it is the same reference as added.Row.
-                var firstOrDefault = distinctRows.FirstOrDefault(x => x == added.Row);
-                lastRow = firstOrDefault;
+                lastRow = distinctRows.FirstOrDefault(x => x == added.Row);
             }
 
             return lastRow;
@@ -634,11 +628,11 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
                 var viewModel = grid.DataContext as ISchematicsGridViewModel;
                 if (viewModel != null)
                 {
-                    IDisposable dt = null;
+                    IDisposable token = null;
                     try
                     {
-                        dt = _tokensFactory.MakeSelectedCellsNotificationToken(grid);
-                        if (dt != null)
+                        token = _tokensFactory.MakeSelectedCellsNotificationToken(grid);
+                        if (token != null)
                         {
                             ClearCells(grid, viewModel);
                         }
@@ -649,7 +643,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.Behaviors
                     }
                     finally
                     {
-                        dt?.Dispose();
+                        token?.Dispose();
                     }
                 }
             }
