@@ -98,7 +98,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
       /// <summary>
       /// Runs on every change, including a reset to null, which passes null on to the inner grid.
       /// </summary>
-      private static void OnGridColumnConvrterAttached(DependencyObject d, DependencyPropertyChangedEventArgs e)
+      private static void OnGridColumnConverterAttached(DependencyObject d, DependencyPropertyChangedEventArgs e)
       {
          var obj = d as SchematicsGridView;
          if (obj != null)
@@ -442,7 +442,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
          }
       }
 
-      private static void OnFooterRowsPerPageTextXhanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+      private static void OnFooterRowsPerPageTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
       {
          var obj = d as SchematicsGridView;
          if (obj != null)
@@ -620,13 +620,13 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
 
       private void ViewModelDisposing(object sender, EventArgs args)
       {
-         unloadGrid(this);
+         UnloadGrid(this);
       }
 
       /// <summary>
       /// Clears every binding on this view, including user bindings, once the view model disposes.
       /// </summary>
-      private static void unloadGrid(SchematicsGridView gridView)
+      private static void UnloadGrid(SchematicsGridView gridView)
       {
          BindingOperations.ClearAllBindings(gridView);
       }
@@ -1257,13 +1257,13 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
       /// </summary>
       private void UnLoaded(object sender, RoutedEventArgs e)
       {
-         var senderAsDynamicGridView = sender as SchematicsGridView;
-         if (senderAsDynamicGridView != null)
+         var gridView = sender as SchematicsGridView;
+         if (gridView != null)
          {
-            var grdView = senderAsDynamicGridView.SearchGridControl.DataContext as ISchematicsGridViewModel;
-            if (grdView != null)
+            var viewModel = gridView.SearchGridControl.DataContext as ISchematicsGridViewModel;
+            if (viewModel != null)
             {
-               grdView.GridSourceChanging -= this.ClearGridDescriptors;
+               viewModel.GridSourceChanging -= this.ClearGridDescriptors;
             }
          }
       }
@@ -1275,27 +1275,27 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
       /// </summary>
       private void OnLoad(object sender, RoutedEventArgs e)
       {
-         var senderAsDynamicGridView = sender as SchematicsGridView;
-         if (senderAsDynamicGridView != null)
+         var gridView = sender as SchematicsGridView;
+         if (gridView != null)
          {
-            if (senderAsDynamicGridView.SearchGridControl != null)
+            if (gridView.SearchGridControl != null)
             {
-               var grdView = senderAsDynamicGridView.SearchGridControl.DataContext as ISchematicsGridViewModel;
-               if (grdView != null)
+               var viewModel = gridView.SearchGridControl.DataContext as ISchematicsGridViewModel;
+               if (viewModel != null)
                {
-                  grdView.GridSourceChanging += this.ClearGridDescriptors;
+                  viewModel.GridSourceChanging += this.ClearGridDescriptors;
                }
             }
 
-            if (senderAsDynamicGridView.Grid != null)
+            if (gridView.Grid != null)
             {
-               if (senderAsDynamicGridView.Grid.Items != null)
+               if (gridView.Grid.Items != null)
                {
                   // Keeps ItemsCount in step with the grid's item collection. Until the collection
                   // first changes, ItemsCount stays at its default of 0. Removed first, so a view
                   // loaded again keeps one handler.
-                  senderAsDynamicGridView.Grid.Items.CollectionChanged -= this.SetCount;
-                  senderAsDynamicGridView.Grid.Items.CollectionChanged += this.SetCount;
+                  gridView.Grid.Items.CollectionChanged -= this.SetCount;
+                  gridView.Grid.Items.CollectionChanged += this.SetCount;
                }
             }
          }
@@ -1428,7 +1428,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
             "ColumnConverter",
             typeof(GridColumnConverter),
             typeof(SchematicsGridView),
-            new PropertyMetadata(null, OnGridColumnConvrterAttached));
+            new PropertyMetadata(null, OnGridColumnConverterAttached));
 
       /// <summary>
       /// Binds two-way by default, so a plain binding on this property writes back to its source.
@@ -1551,7 +1551,7 @@ namespace Melradex.Shared.SchematicsControls.SchematicsGrid.View
           "FooterRowsPerPageText",
           typeof(string),
           typeof(SchematicsGridView),
-          new PropertyMetadata("Per page", OnFooterRowsPerPageTextXhanged));
+          new PropertyMetadata("Per page", OnFooterRowsPerPageTextChanged));
 
       public static readonly DependencyProperty FooterRowsPerPageVisibilityProperty =
          DependencyProperty.Register(
